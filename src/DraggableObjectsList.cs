@@ -45,6 +45,7 @@ public class DraggableObjectsList : MonoBehaviour
         GameObject go = Instantiate(draggableObjectPrefab);
         DraggableObject draggableObject = go.GetComponent<DraggableObject>();
         draggableObject.Init(this);
+        draggableObjects.Add(draggableObject);
 
         DraggableObjectSlot slot = AddSlot();
         slot.AssignObject(draggableObject);

@@ -44,13 +44,14 @@ public class SmombieMaker : MonoBehaviour
             notSmombies[randomFriend].BecomeSmombie();
 
             // There is a 30% chance of a second smombie. The list is queried again so the friend
-            // just converted is not picked twice.
+            // just converted is not picked twice, and it may be empty by then.
             if (Random.Range(0, 100) < 30)
             {
                 notSmombies = m_allFriends.FindAll((Friend f) => { return f.m_stateMachine.m_currentStateName != "Smombie"; });
                 randomFriend = Random.Range(0, notSmombies.Count);
 
-                notSmombies[randomFriend].BecomeSmombie();
+                if (notSmombies.Count > 0)
+                    notSmombies[randomFriend].BecomeSmombie();
             }
 
             // Start-up calls neither speed up, reschedule nor check for loss.
@@ -71,6 +72,11 @@ public class SmombieMaker : MonoBehaviour
                     LoseGame();
                 }
             }
+        }
+        else if (duringStart == false)
+        {
+            // None left to turn is a loss too.
+            LoseGame();
         }
     }
 
