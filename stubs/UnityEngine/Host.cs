@@ -97,6 +97,7 @@ namespace UnityEngine
                 if (behaviour.m_started && IsRunning(behaviour))
                     Call(behaviour, "Update");
 
+            s_invokes.RemoveAll(i => !i.target);
             foreach (Invocation invocation in s_invokes.ToArray())
             {
                 if (!s_invokes.Contains(invocation) || invocation.due > s_time)
@@ -105,8 +106,7 @@ namespace UnityEngine
                     invocation.due += invocation.rate;
                 else
                     s_invokes.Remove(invocation);
-                if (invocation.target)
-                    Call(invocation.target, invocation.method);
+                Call(invocation.target, invocation.method);
             }
             StepCoroutines(false);
             CheckTriggers();
