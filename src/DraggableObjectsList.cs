@@ -72,7 +72,10 @@ public class DraggableObjectsList : MonoBehaviour
         int index1 = draggableObjects.IndexOf(object1);
         int index2 = draggableObjects.IndexOf(object2);
 
-        eventSwap(index1, index2);
+        if (eventSwap != null)
+        {
+            eventSwap(index1, index2);
+        }
 
         DraggableObject temp = object1;
         draggableObjects[index1] = object2;

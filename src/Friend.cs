@@ -170,7 +170,8 @@ public class Friend : MonoBehaviour
         m_nearbyFriends.Clear();
 
         // Casts a sphere of radius m_talkingRange down from 5 units above. At most 10 hits fit in
-        // the buffer; more are dropped.
+        // the buffer; more are dropped. It is cleared first, so no hit of an earlier scan is read.
+        Array.Clear(m_hitBuffer, 0, m_hitBuffer.Length);
         if (Physics.SphereCastNonAlloc(new Ray(transform.position + Vector3.up * 5, Vector3.down),
             m_talkingRange,
             m_hitBuffer) > 0)

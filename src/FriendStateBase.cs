@@ -180,6 +180,9 @@ public class Talking : FriendStateBase
         m_friend.m_friendConnection.localRotation = Quaternion.identity;
         m_friend.m_friendConnection.localPosition = new Vector3(0, 0, -0.5f);
 
+        // The countdown runs only while talking, so any grace left ends here.
+        m_friend.m_invincible = false;
+
         m_friend.m_speechParticles.SetActive(false);
     }
 }

@@ -25,6 +25,8 @@ public class MonoBehaviourStateMachine : MonoBehaviour
             if (state == null)
             {
                 Debug.LogError("State is null.");
+                i++;
+                continue;
             }
 
             state.Initialize(this);

@@ -35,6 +35,7 @@ public class ScrollRectDisabler : MonoBehaviour
         if (scrollRect == null)
         {
             Debug.LogError("Scroll Rect is not assigned.");
+            return;
         }
         RectTransform canvasTrans = scrollRect.GetComponent<RectTransform>();
         float availableHeight = GetWorldSpaceHeight(canvasTrans);

@@ -197,6 +197,9 @@ public class SortableList : MonoBehaviour
         _elements[a].ParentToSlot(_slots[_elements[a].Index]);
         _elements[b].ParentToSlot(_slots[_elements[b].Index]);
 
-        eventElementsSwapped(a, b);
+        if (eventElementsSwapped != null)
+        {
+            eventElementsSwapped(a, b);
+        }
     }
 }

@@ -58,6 +58,17 @@ public class GameTests : EngineTest
 
         Run("wait 1");
         Assert.True(isolated.m_stateMachine.IsCurrentState(FriendState.Smombie));
+
+        // Poked while alone, it talks for a frame and waits again, and can be turned then.
+        Run("click " + At(isolated.transform), "wait 0.1");
+        Assert.True(isolated.m_stateMachine.IsCurrentState(FriendState.Isolated));
+        isolated.BecomeSmombie();
+        Assert.True(isolated.m_stateMachine.IsCurrentState(FriendState.Smombie));
+
+        // Moved away from the others, a friend finds no one near.
+        talking.transform.position = new Vector3(0, 0, 20);
+        talking.RefreshNearbyFriends();
+        Assert.Empty(talking.m_nearbyFriends);
     }
 
     [Fact]

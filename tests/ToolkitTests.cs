@@ -58,6 +58,11 @@ public class ToolkitTests : EngineTest
         Assert.Equal(new[] { before[2], before[1], before[0], before[3], before[4] }, list.DraggableObjects);
         Assert.Same(list.DraggableObjectSlots[2], before[0].AssignedSlot);
 
+        // With no one listening the swap still happens.
+        list.eventSwap = null;
+        Run("press 310 370", "move 310 250", "release 310 250");
+        Assert.Equal(before, list.DraggableObjects);
+
         Run("press 310 370", "move 310 210", "wait 0.05");
         Assert.True(list.scrollRect.verticalNormalizedPosition < 1);
     }
@@ -78,6 +83,10 @@ public class ToolkitTests : EngineTest
 
         Run("press 600 400", "move 600 300", "move 100 100", "release 100 100");
         Assert.Equal(new[] { "Element 1", "Element 2", "Element 3", "Element 0", "Element 4" }, SortedLabels());
+
+        Find<SortableList>("SortableList").eventElementsSwapped = null;
+        Run("press 600 400", "move 600 300", "move 600 250", "release 600 250");
+        Assert.Equal(new[] { "Element 2", "Element 3", "Element 0", "Element 1", "Element 4" }, SortedLabels());
     }
 
     [Fact]
