@@ -77,9 +77,8 @@ public class DraggableObjectsList : MonoBehaviour
             eventSwap(index1, index2);
         }
 
-        DraggableObject temp = object1;
         draggableObjects[index1] = object2;
-        draggableObjects[index2] = temp;
+        draggableObjects[index2] = object1;
     }
 
     public void OnPreviewStart(DraggableObject object1, DraggableObject object2)
