@@ -37,8 +37,8 @@ public class ScrollRectDisabler : MonoBehaviour
             Debug.LogError("Scroll Rect is not assigned.");
             return;
         }
-        RectTransform canvasTrans = scrollRect.GetComponent<RectTransform>();
-        float availableHeight = GetWorldSpaceHeight(canvasTrans);
+        RectTransform scrollRectTrans = scrollRect.GetComponent<RectTransform>();
+        float availableHeight = GetWorldSpaceHeight(scrollRectTrans);
         float contentHeight = GetWorldSpaceHeight(scrollRect.content);
         if (contentHeight > availableHeight)
         {
@@ -65,7 +65,6 @@ public class ScrollRectDisabler : MonoBehaviour
     {
         Vector3[] corners = new Vector3[4];
         rectTrans.GetWorldCorners(corners);
-        float corner0 = corners[0].y;
-        return Mathf.Abs(corners[1].y - corner0);
+        return Mathf.Abs(corners[1].y - corners[0].y);
     }
 }
