@@ -57,9 +57,9 @@ public class StateMachine : MonoBehaviour
             { 
                 // Type.GetType with a bare name only finds types in the calling assembly or the
                 // core library.
-                StateMachineState a = (StateMachineState)Activator.CreateInstance(Type.GetType(m_stateScriptNames[i]));
-                a.Initialize(this, gameObject);
-                m_states[i] = a;
+                StateMachineState state = (StateMachineState)Activator.CreateInstance(Type.GetType(m_stateScriptNames[i]));
+                state.Initialize(this, gameObject);
+                m_states[i] = state;
             }
             catch
             {
